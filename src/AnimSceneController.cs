@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AnimSceneController : MonoBehaviour
+{
+	public AnimSceneController()
+	{
+	}
+
+	public void LoadLevelTask ()
+	{
+		// Goes on to the level task scene, presumably once the animation ends.
+		SceneManagement.instance.LoadScene (Utility.LEVEL_TASK);
+	}
+}

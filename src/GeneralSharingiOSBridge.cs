@@ -1,0 +1,4 @@
+/// <summary>
+/// Declares no members, so it carries no behaviour of its own.
+/// </summary>
+public class  GeneralSharingiOSBridge {}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Hair : MonoBehaviour
+{
+
+    public BeardType type;
+
+}
