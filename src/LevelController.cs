@@ -9,6 +9,8 @@ public class LevelObjective
     public List<Task> allTask;
 }
 
+public enum TaskType { FullBeardShave, LongBeardCut, HairCut, BeardWash }
+
 [System.Serializable]
 public class Task
 {

@@ -55,7 +55,7 @@ public class ToolController : MonoBehaviour
                 var beard = tempBeard.transform.GetChild(int.Parse(m_LevelController.currentBeardForBeardWash[i].name) - 1).gameObject;
                 beard.SetActive(true);
                 beard.GetComponent<Beard>().type = m_LevelController.currentBeardForBeardWash[i].type;
-                if (m_LevelController.currentBeardForBeardWash[i].type == Beard.BeardType.Beard)
+                if (m_LevelController.currentBeardForBeardWash[i].type == BeardType.Large)
                 {
                     beard.GetComponent<MeshRenderer>().material = smallBeardMat;
                 }
@@ -68,7 +68,7 @@ public class ToolController : MonoBehaviour
                 var beard = tempBeard.transform.GetChild(int.Parse(m_LevelController.currentBeardForBeardWash[i].name)).gameObject;
                 beard.SetActive(true);
                 beard.GetComponent<Beard>().type = m_LevelController.currentBeardForBeardWash[i].type;
-                if (m_LevelController.currentBeardForBeardWash[i].type == Beard.BeardType.Beard)
+                if (m_LevelController.currentBeardForBeardWash[i].type == BeardType.Large)
                 {
                     beard.GetComponent<MeshRenderer>().material = mediumBeardMat;
                 }

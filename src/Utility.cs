@@ -46,9 +46,9 @@ public static class Utility
     /// <summary>
     /// Store product ids; they must match the ids set up in the app stores exactly.
     /// </summary>
-    public static string COIN_PACK_1 = "co.elsalio.barber.shop.simulator.3d.200coins";
-    public static string COIN_PACK_2 = "co.elsalio.barber.shop.simulator.3d.500coins";
-    public static string COIN_PACK_3 = "co.elsalio.barber.shop.simulator.3d.1000coins";
+    public const string COIN_PACK_1 = "co.elsalio.barber.shop.simulator.3d.200coins";
+    public const string COIN_PACK_2 = "co.elsalio.barber.shop.simulator.3d.500coins";
+    public const string COIN_PACK_3 = "co.elsalio.barber.shop.simulator.3d.1000coins";
 
     /// <summary>
     /// Key for the localized price text, built the same way ShopItem reads it ("Currency " plus the
