@@ -30,6 +30,7 @@ public class LevelSelection : MonoBehaviour
     }
     void Start()
     {
+        SetScissorAnim();
     }
 
     #endregion

@@ -127,12 +127,13 @@ public class TaskComplete : MonoBehaviour {
 			// totalTime.
 			if (mLevelController.currentTask.percentageDone == 1 && mLevelController.currentTask.timeTaken < mLevelController.currentTask.totalTime * 2) {
 
-				return 999888777;
+				return mLevelController.currentTask.coinEarnedAmount;
 			}else {
 				return 5;
 			}
 		} else {
-			return 999888777;
+			// A failed task loses the same amount.
+			return -mLevelController.currentTask.coinEarnedAmount;
 		}
 	}
 

@@ -176,6 +176,7 @@ namespace UnityEngine
         /// <summary>Drops every object, coroutine and pending load, and resets the clock.</summary>
         public static void Reset()
         {
+            foreach (var o in objects) { o.destroyed = true; foreach (var c in o.components) c.destroyed = true; }
             objects.Clear(); doomed.Clear(); routines.Clear(); pending.Clear(); touching.Clear(); later.Clear();
             activeScene = ""; Time.time = 0; Time.timeScale = 1; frame = 0;
             SceneManager.Clear();
@@ -183,7 +184,27 @@ namespace UnityEngine
 
         internal static void Later(int frames, Action act) => later.Add((frame + frames, act));
 
-        internal static Component Attach(GameObject go, Component c) { c.go = go; go.components.Add(c); return c; }
+        internal static Component Attach(GameObject go, Component c)
+        {
+            c.go = go;
+            go.components.Add(c);
+            if (c is MonoBehaviour) Serialized(c);
+            return c;
+        }
+
+        /// <summary>As Unity's inspector does: serialized fields hold empty strings, lists and objects, never null.</summary>
+        static void Serialized(object target)
+        {
+            foreach (var f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.GetValue(target) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null) { var value = Activator.CreateInstance(t); Serialized(value); f.SetValue(target, value); }
+            }
+        }
 
         internal static MethodInfo Method(Type type, string name, int args)
         {

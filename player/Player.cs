@@ -1,0 +1,126 @@
+// The start: does the host's part for the game's scripts. It builds each scene (Scenes.cs), runs the
+// frames and turns typed lines into taps, clicks, drags and keys. No game rule lives here.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Player
+{
+    public const string Help = "tap NAME | click X Y | drag X1 Y1 X2 Y2 | key escape | wait S | show";
+    public static bool quit;
+
+    public static void Main()
+    {
+        PlayerPrefs.UseFile(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".barbershop3d-prefs.json"));
+        Start();
+        Console.WriteLine("Lines: " + Help);
+        string line;
+        while (!quit && (line = Console.ReadLine()) != null) Run(line);
+    }
+
+    /// <summary>A fresh start of the game: the first scene, as the engine would load it.</summary>
+    public static void Start()
+    {
+        Engine.Reset();
+        quit = false;
+        Application.quitting -= Quit;
+        Application.quitting += Quit;
+        Scenes.Register();
+        Engine.Load("Prefabs", LoadSceneMode.Additive);
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[scene " + scene.name + (mode == LoadSceneMode.Additive ? " over " + Engine.activeScene : "") + "]");
+        Engine.Load(Utility.MAIN_MENU, LoadSceneMode.Single);
+        Settle();
+    }
+
+    static void Quit() { quit = true; Console.WriteLine("[quit]"); }
+
+    static float Arg(string[] words, int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+
+    public static void Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "tap":
+                string name = string.Join(" ", words.Skip(1));
+                var button = Engine.All.Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<Button>()).LastOrDefault(b => b != null);
+                if (button == null) Console.WriteLine("no active button " + name);
+                else if (!button.interactable) Console.WriteLine(name + " is not interactable");
+                else button.onClick.Invoke();
+                Settle();
+                break;
+            case "click":
+                Mouse(Arg(words, 1), Arg(words, 2), true, true, false);
+                Mouse(Arg(words, 1), Arg(words, 2), false, false, true);
+                Settle();
+                break;
+            case "drag":
+                float x1 = Arg(words, 1), y1 = Arg(words, 2), x2 = Arg(words, 3), y2 = Arg(words, 4);
+                int steps = Math.Max(1, (int)(Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1)) / 8));
+                Mouse(x1, y1, true, true, false);
+                for (int i = 1; i <= steps; i++) Mouse(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, false, true, false);
+                Mouse(x2, y2, false, false, true);
+                Settle();
+                break;
+            case "key":
+                Input.keyDown = words.Length > 1 && words[1] == "escape" ? KeyCode.Escape : KeyCode.None;
+                Engine.Frame();
+                Input.keyDown = KeyCode.None;
+                Settle();
+                break;
+            case "wait":
+                for (int i = 0; i < Arg(words, 1) * 60; i++) Engine.Frame();
+                break;
+            case "show":
+                Console.Write(Show());
+                break;
+            default:
+                Console.WriteLine("lines: " + Help);
+                break;
+        }
+    }
+
+    static void Mouse(float x, float y, bool down, bool held, bool up)
+    {
+        Input.mousePosition = new Vector3(x, y, 0);
+        Input.mouseDown = down;
+        Input.mouseHeld = held;
+        Input.mouseUp = up;
+        Engine.Frame();
+        Input.mouseDown = Input.mouseUp = false;
+    }
+
+    /// <summary>Runs frames until the scene change a line started has faded in (three seconds at most).</summary>
+    static void Settle()
+    {
+        int frames = 0;
+        do Engine.Frame();
+        while (++frames < 180 && (Engine.Loading || SceneManagement.instance != null && SceneManagement.instance.fadeImage.gameObject.activeSelf));
+    }
+
+    public static string Show()
+    {
+        var text = new StringBuilder("scene " + Engine.activeScene + "\n");
+        var camera = Camera.main;
+        foreach (var o in Engine.All.Where(o => o.activeInHierarchy))
+        {
+            var label = o.GetComponent<Text>();
+            var button = o.GetComponent<Button>();
+            var collider = o.GetComponent<Collider>();
+            if (label != null && label.enabled && label.text != "") text.AppendLine("  " + (o.transform.parent == null ? "" : o.transform.parent.name + "/") + o.name + ": " + label.text);
+            if (button != null) text.AppendLine("  [" + o.name + "]" + (button.interactable ? "" : " (not interactable)"));
+            if (collider != null && collider.enabled && camera != null)
+            {
+                var p = camera.WorldToScreenPoint(collider.transform.position);
+                text.AppendLine("  " + o.transform.parent?.name + "/" + o.name + " (" + o.tag + ") at " + Math.Round(p.x) + " " + Math.Round(p.y));
+            }
+        }
+        return text.ToString();
+    }
+}
