@@ -62,7 +62,7 @@ public static partial class Scenes
             var item = Add<ShopItem>("BuyPopUp " + tool, h);
             item.buyUsingCoin = true;
             item.itemName = tool.ToString();
-            item.coinAmount = tool.ToString().EndsWith("3") ? 200 : 100;
+            item.coinAmount = tool.ToString().EndsWith("3") ? 200 : tool.ToString().EndsWith("2") ? 100 : 50;
             Label("Title", item.transform, "Unlock " + tool);
             item.coinText = Label("Price", item.transform);
             item.notEnoughCoinPanel = Obj("NotEnoughCoin", item.transform);
@@ -250,6 +250,7 @@ public static partial class Scenes
             var details = Add<ToolDetails>(tool.ToString(), left.transform);
             details.toolName = tool;
             details.lockObj = Label("Lock", details.transform, "locked").gameObject;
+            details.gameObject.SetActive(!(tools.Contains(Tool.SHOWER) || tools.Contains(Tool.SCISSOR)));
             var button = details.gameObject.AddComponent<Button>();
             button.onClick.AddListener(details.OnClick);
             toolButtons[tool] = button;

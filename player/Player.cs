@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Player
 {
-    public const string Help = "tap NAME | click X Y | drag X1 Y1 X2 Y2 | key escape | wait S | show";
+    public const string Help = "tap NAME | click X Y | drag X1 Y1 X2 Y2 [X3 Y3 ...] | key escape | wait S | show";
     public static bool quit;
 
     public static void Main()
@@ -61,11 +61,14 @@ public static class Player
                 Settle();
                 break;
             case "drag":
-                float x1 = Arg(words, 1), y1 = Arg(words, 2), x2 = Arg(words, 3), y2 = Arg(words, 4);
-                int steps = Math.Max(1, (int)(Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1)) / 8));
-                Mouse(x1, y1, true, true, false);
-                for (int i = 1; i <= steps; i++) Mouse(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, false, true, false);
-                Mouse(x2, y2, false, false, true);
+                Mouse(Arg(words, 1), Arg(words, 2), true, true, false);
+                for (int k = 3; k + 1 < words.Length; k += 2)
+                {
+                    float x1 = Arg(words, k - 2), y1 = Arg(words, k - 1), x2 = Arg(words, k), y2 = Arg(words, k + 1);
+                    int steps = Math.Max(1, (int)(Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1)) / 8));
+                    for (int i = 1; i <= steps; i++) Mouse(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, false, true, false);
+                }
+                Mouse(Input.mousePosition.x, Input.mousePosition.y, false, false, true);
                 Settle();
                 break;
             case "key":
