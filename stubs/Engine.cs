@@ -202,7 +202,7 @@ namespace UnityEngine
                 if (t == typeof(string)) f.SetValue(target, "");
                 else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
-                else if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null) { var value = Activator.CreateInstance(t); Serialized(value); f.SetValue(target, value); }
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null) { var value = Activator.CreateInstance(t); Serialized(value); f.SetValue(target, value); }
             }
         }
 
