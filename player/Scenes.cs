@@ -126,7 +126,7 @@ public static partial class Scenes
         var t = selection.transform;
         selection.totalCoinText = Label("Coins", t);
         selection.viewport = Obj("Viewport", t);
-        var pages = Add<RectTransform>("Pages", selection.viewport.transform);
+        var pages = (RectTransform)Obj("Pages", selection.viewport.transform).transform;
         selection.parentOfLevel = new List<GameObject>();
         for (int n = 1; n <= 25; n++)
         {
@@ -232,7 +232,7 @@ public static partial class Scenes
         shop.totalCoinText = Label("Coins", t);
         shop.overlay = Obj("Overlay", t, false);
         Label("Purchasing", shop.overlay.transform, "Purchasing...");
-        var pages = Add<RectTransform>("Items", t);
+        var pages = (RectTransform)Obj("Items", t).transform;
         var items = new[] { (Utility.COIN_PACK_1, 200), (Utility.COIN_PACK_2, 500), (Utility.COIN_PACK_3, 1000), ("WatchVideo", 50) };
         foreach (var (id, coins) in items)
         {
