@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The gameplay scenes, played through the player: the tool rests at 960 940, strokes go down.</summary>
-public class GameplayTests : Game
+/// <summary>Plays the gameplay scenes through the player: the tool rests at 960 940, strokes go down.</summary>
+public abstract class Gameplay : Game
 {
     protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
     protected static Button ButtonOf(string name) => Find(name).GetComponent<Button>();
@@ -36,6 +36,10 @@ public class GameplayTests : Game
         Stroke(985, 430);
     }
 
+}
+
+public class GameplayTests : Gameplay
+{
     [Fact]
     public void ShavingAfterTheIntroScoresAgainstTheTarget()
     {
