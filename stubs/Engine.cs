@@ -265,7 +265,7 @@ namespace UnityEngine
         {
             if (!owner.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine { owner = owner };

@@ -50,7 +50,7 @@ public class GameplayTests : Gameplay
         Assert.StartsWith("00:5", TextOf("Time"));
         Assert.False(ButtonOf("Done").interactable);
         Do("tap RAZOR_1", "drag 960 940 835 780 835 300");
-        Assert.False(new[] { 0, 6, 12, 18 }.Any(i => Piece(i).activeSelf));
+        Assert.DoesNotContain(new[] { 0, 6, 12, 18 }, i => Piece(i).activeSelf);
         Assert.True(Piece(1).activeSelf);
         Assert.Equal(20, GameManager.instance.currentBeard.Count);
         Assert.True(ButtonOf("Done").interactable);

@@ -81,7 +81,7 @@ public class WashAndHairTests : Gameplay
         ToolController.instance.ActiveToolIndex = 2;
         Hit(10);
         ToolController.instance.OnDeselectTool();
-        Assert.False(Drops.Cast<Transform>().Any(d => d.GetComponent<Renderer>().enabled));
+        Assert.DoesNotContain(Drops.Cast<Transform>(), d => d.GetComponent<Renderer>().enabled);
     }
 
     [Fact]
