@@ -117,7 +117,7 @@ public static class Player
             var button = o.GetComponent<Button>();
             var collider = o.GetComponent<Collider>();
             if (label != null && label.enabled && label.text != "") text.AppendLine("  " + (o.transform.parent == null ? "" : o.transform.parent.name + "/") + o.name + ": " + label.text);
-            if (button != null) text.AppendLine("  [" + o.name + "]" + (button.interactable ? "" : " (not interactable)"));
+            if (button != null) text.AppendLine("  [" + o.name + "]" + (button.image?.sprite == null ? "" : " " + button.image.sprite.name) + (button.interactable ? "" : " (not interactable)"));
             if (collider != null && collider.enabled && camera != null)
             {
                 var p = camera.WorldToScreenPoint(collider.transform.position);
