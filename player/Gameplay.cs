@@ -202,6 +202,7 @@ public static partial class Scenes
         manFace.manNewspaper = man;
         manFace.gameObject.AddComponent<MeshRenderer>();
         manFace.gameObject.AddComponent<Collider>().radius = 1;
+        manFace.tag = Tags.player;
         manFace.eyeRederer = Add<SkinnedMeshRenderer>("Eyes", man.transform);
         var cloth = Add<Cloth>("Cloth");
         cloth.mat = cloth.gameObject.AddComponent<MeshRenderer>().material = Asset<Material>("Cloth");
