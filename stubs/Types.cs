@@ -14,8 +14,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static float Distance(Vector2 a, Vector2 b) => Vector3.Distance(a, b);
@@ -65,7 +63,6 @@ namespace UnityEngine
     {
         public const float Rad2Deg = 57.29578f;
         public static int Abs(int v) => Math.Abs(v);
-        public static float Abs(float v) => Math.Abs(v);
         public static float Sqrt(float v) => (float)Math.Sqrt(v);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float MoveTowards(float from, float to, float step) => Math.Abs(to - from) <= step ? to : from + Math.Sign(to - from) * step;
