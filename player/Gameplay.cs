@@ -67,7 +67,8 @@ public static partial class Scenes
             item.coinText = Label("Price", item.transform);
             item.notEnoughCoinPanel = Obj("NotEnoughCoin", item.transform);
             Label("Message", item.notEnoughCoinPanel.transform, "Not enough coins");
-            Btn("Go To Shop", item.notEnoughCoinPanel.transform, item.notEnoughCoinPanel.AddComponent<NotEnoughCoin>().ShopButtonClicked);
+            item.notEnoughCoinPanel.AddComponent<NotEnoughCoin>();
+            Btn("Go To Shop", item.notEnoughCoinPanel.transform, item.ShopButtonClicked);
             Btn("Close", item.transform, item.CloseButtonClicked);
             Btn("Buy", item.transform, item.Buy);
             Btn("Shop", item.transform, item.ShopButtonClickedFromGamePlay);

@@ -168,6 +168,9 @@ public class GameplayTests : Gameplay
 
         Do("tap RAZOR_3", "tap Buy", "tap Go To Shop");
         Assert.Equal(Utility.SHOP, Scene);
+        Do("tap WatchVideo", "tap Back");
+        Assert.Equal(Utility.MAIN_MENU, Scene);
+        Assert.Equal(150, PlayerPrefs.GetInt(Utility.COIN));
     }
 
     [Fact]
