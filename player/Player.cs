@@ -118,12 +118,32 @@ public static class Player
             var collider = o.GetComponent<Collider>();
             if (label != null && label.enabled && label.text != "") text.AppendLine("  " + (o.transform.parent == null ? "" : o.transform.parent.name + "/") + o.name + ": " + label.text);
             if (button != null) text.AppendLine("  [" + o.name + "]" + (button.image?.sprite == null ? "" : " " + button.image.sprite.name) + (button.interactable ? "" : " (not interactable)"));
+            string look = Look(o);
             if (collider != null && collider.enabled && camera != null)
             {
                 var p = camera.WorldToScreenPoint(collider.transform.position);
-                text.AppendLine("  " + o.transform.parent?.name + "/" + o.name + " (" + o.tag + ") at " + Math.Round(p.x) + " " + Math.Round(p.y));
+                text.AppendLine("  " + o.transform.parent?.name + "/" + o.name + " (" + o.tag + ") at " + Math.Round(p.x) + " " + Math.Round(p.y) + look);
             }
+            else if (look != "") text.AppendLine("  " + o.transform.parent?.name + "/" + o.name + look);
         }
         return text.ToString();
+    }
+
+    /// <summary>What the renderer draws an object with, and its turn about y; empty when it is hidden and not turned.</summary>
+    static string Look(GameObject o)
+    {
+        string look = "";
+        var renderer = o.GetComponent<Renderer>();
+        if (renderer != null && renderer.enabled)
+        {
+            var material = renderer.material;
+            look = material == null ? " drawn with no material" : " drawn with " + material.name;
+            if (material != null && !material.color.Equals(Color.white))
+                look += string.Format(CultureInfo.InvariantCulture, " colour {0:0.##} {1:0.##} {2:0.##}", material.color.r, material.color.g, material.color.b);
+            if (renderer is SkinnedMeshRenderer skin && skin.weights.TryGetValue(0, out float weight) && weight > 0) look += " blend shape 0 at " + Math.Round(weight);
+        }
+        float turn = o.transform.localEulerAngles.y;
+        if (turn != 0) look += " turned " + Math.Round(turn, 1).ToString(CultureInfo.InvariantCulture) + " about y";
+        return look;
     }
 }
