@@ -76,16 +76,22 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>Six columns and four rows of pieces "0".."23", row 0 on top; with colliders unless it is the wash style.</summary>
+    /// <summary>Six columns and four rows of pieces "0".."23", row 0 on top; with colliders unless it is the wash style,
+    /// and the editor helpers a level designer runs on it.</summary>
     static GameObject Beard(string name, Transform parent, bool colliders)
     {
         var beard = Obj(name, parent);
         beard.transform.localPosition = new Vector3(0, 0, -0.5f);
+        var editor = beard.AddComponent<GenerateTextFile>();
+        editor.smallBeard = smallBeard;
+        editor.fileName = name + ".txt";
+        beard.AddComponent<RenameObject>();
         for (int i = 0; i < 24; i++)
         {
             var piece = Add<Beard>(i.ToString(), beard.transform, colliders);
             piece.type = BeardType.Large;
             piece.transform.localPosition = new Vector3(-1.25f + 0.5f * (i % 6), -0.5f - 0.5f * (i / 6), 0);
+            piece.gameObject.AddComponent<Hair>().type = BeardType.Large;
             piece.gameObject.AddComponent<MeshRenderer>().material = largeBeard;
             if (colliders) piece.gameObject.AddComponent<Collider>().radius = 0.25f;
         }

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,7 +12,7 @@ using UnityEngine.UI;
 
 public static class Player
 {
-    public const string Help = "tap NAME | click X Y | drag X1 Y1 X2 Y2 [X3 Y3 ...] | key escape | wait S | show";
+    public const string Help = "tap NAME | click X Y | drag X1 Y1 X2 Y2 [X3 Y3 ...] | key escape | wait S | show | editor METHOD";
     public static bool quit;
 
     public static void Main()
@@ -82,6 +83,15 @@ public static class Player
                 break;
             case "show":
                 Console.Write(Show());
+                break;
+            case "editor":
+                // As the inspector's button of the scene's GenerateTextFile or RenameObject would.
+                string method = words.Length > 1 ? words[1] : "";
+                var helper = Engine.All.Where(o => o.activeInHierarchy).SelectMany(o => new MonoBehaviour[] { o.GetComponent<GenerateTextFile>(), o.GetComponent<RenameObject>() })
+                    .FirstOrDefault(c => c != null && c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null);
+                if (helper == null) Console.WriteLine("no editor helper " + method);
+                else helper.GetType().GetMethod(method).Invoke(helper, null);
+                Settle();
                 break;
             default:
                 Console.WriteLine("lines: " + Help);

@@ -5,71 +5,43 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The editor helpers, called on a beard object as Unity's editor would call them.</summary>
-public class EditorHelperTests : Game
+/// <summary>The editor helpers, run on the scene's beard after a shave to the goatee.</summary>
+public class EditorHelperTests : Gameplay
 {
-    static GameObject Beard(params bool[] active)
+    Transform Shaved()
     {
-        var beard = new GameObject("Beard");
-        for (int i = 0; i < active.Length; i++)
-        {
-            var piece = new GameObject("p" + i);
-            piece.transform.SetParent(beard.transform);
-            piece.AddComponent<Beard>().type = BeardType.Large;
-            piece.AddComponent<Hair>().type = BeardType.Large;
-            piece.AddComponent<MeshRenderer>();
-            piece.SetActive(active[i]);
-        }
-        return beard;
+        File.Delete("Beard_Style_1.txt");
+        Play(3);
+        ShaveGoatee();
+        return GameManager.instance.beardParent;
     }
 
     [Fact]
-    public void ReadAllBeardWritesEachActivePieceAndLeavesAnExistingFile()
+    public void ReadAllBeardWritesThePiecesLeftAndLeavesAnExistingFile()
     {
-        var beard = Beard(true, false, true);
-        beard.transform.GetChild(2).GetComponent<Beard>().type = BeardType.Small;
-        var writer = beard.AddComponent<GenerateTextFile>();
-        writer.basePath = Path.GetTempPath();
-        writer.fileName = Guid.NewGuid() + ".txt";
-        writer.ReadAllBeard();
-        Assert.Equal("p0-1\np2-0\n", File.ReadAllText(writer.basePath + writer.fileName));
-
-        beard.transform.GetChild(1).gameObject.SetActive(true);
-        writer.ReadAllBeard();
-        Assert.Equal("p0-1\np1-1\np2-0\n", writer.data);
-        Assert.Equal("p0-1\np2-0\n", File.ReadAllText(writer.basePath + writer.fileName));
-        File.Delete(writer.basePath + writer.fileName);
+        Shaved();
+        Do("editor ReadAllBeard", "editor FlipObjectState", "editor ReadAllBeard");
+        Assert.Equal("14-1\n15-1\n20-1\n21-1\n", File.ReadAllText("Beard_Style_1.txt"));
+        Assert.Equal(20, One<GenerateTextFile>().data.Split('\n').Length - 1);
+        File.Delete("Beard_Style_1.txt");
     }
 
     [Fact]
-    public void FlipObjectStateFlipsEveryPiece()
+    public void EditingHelpersFlipTurnSmallAndNumberThePieces()
     {
-        var beard = Beard(true, false);
-        beard.AddComponent<GenerateTextFile>().FlipObjectState();
-        Assert.False(beard.transform.GetChild(0).gameObject.activeSelf);
-        Assert.True(beard.transform.GetChild(1).gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void ActivateAndChangeMaterialTurnsInactivePiecesIntoSmallOnes()
-    {
-        var beard = Beard(true, false);
-        var writer = beard.AddComponent<GenerateTextFile>();
-        writer.smallBeard = new Material();
-        writer.ActivateAndChangeMaterial();
-        var turned = beard.transform.GetChild(1);
-        Assert.True(turned.gameObject.activeSelf);
-        Assert.Same(writer.smallBeard, turned.GetComponent<MeshRenderer>().material);
-        Assert.Equal(BeardType.Small, turned.GetComponent<Hair>().type);
-        Assert.Equal(BeardType.Large, beard.transform.GetChild(0).GetComponent<Hair>().type);
-    }
-
-    [Fact]
-    public void RenameAllChildNumbersTheChildren()
-    {
-        var beard = Beard(true, false, true);
-        beard.AddComponent<RenameObject>().RenameAllChild();
-        Assert.Equal(new[] { "0", "1", "2" }, new[] { 0, 1, 2 }.Select(i => beard.transform.GetChild(i).name));
+        var beard = Shaved();
+        Do("editor FlipObjectState");
+        Assert.False(beard.GetChild(14).gameObject.activeSelf);
+        Assert.True(beard.GetChild(0).gameObject.activeSelf);
+        Do("editor ActivateAndChangeMaterial");
+        Assert.True(beard.GetChild(14).gameObject.activeSelf);
+        Assert.Equal("Beard Small", beard.GetChild(14).GetComponent<MeshRenderer>().material.name);
+        Assert.Equal(BeardType.Small, beard.GetChild(14).GetComponent<Hair>().type);
+        Assert.Equal(BeardType.Large, beard.GetChild(0).GetComponent<Hair>().type);
+        beard.GetChild(3).name = "x";
+        Do("editor RenameAllChild");
+        Assert.Equal("3", beard.GetChild(3).name);
+        Assert.Contains("no editor helper ToString", Do("editor ToString"));
     }
 }
 
