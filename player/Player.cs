@@ -17,7 +17,7 @@ public static class Player
 
     public static void Main()
     {
-        PlayerPrefs.UseFile(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".barbershop3d-prefs.json"));
+        PlayerPrefs.UseFile(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".barber-game-prefs.json"));
         Start();
         Console.WriteLine("Lines: " + Help);
         string line;
