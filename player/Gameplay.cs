@@ -50,10 +50,11 @@ public static partial class Scenes
 
         var style = Beard(BeardStyle, h, false);
         Resources.assets["BeardStylesWithoutCollider/" + BeardStyle] = style;
+        var hairMat = Asset<Material>("Hair");
         for (int i = 1; i <= 2; i++)
         {
             var hair = Obj("Hair_" + i, h);
-            for (int k = 0; k < 3; k++) Obj("Strand " + k, hair.transform).AddComponent<MeshRenderer>();
+            for (int k = 0; k < 3; k++) Obj("Strand " + k, hair.transform).AddComponent<MeshRenderer>().material = hairMat;
             Resources.assets["HairStyles/Hair_" + i] = hair;
         }
 
@@ -98,16 +99,19 @@ public static partial class Scenes
         return beard;
     }
 
-    /// <summary>Objects placed on a grid of columns by rows, each with a collider and a hidden renderer.</summary>
-    static GameObject Spots(string name, int columns, int rows, float top)
+    /// <summary>Objects placed on a grid of columns by rows, each with a collider and a hidden renderer drawn with material.</summary>
+    static GameObject Spots(string name, int columns, int rows, float top, string material)
     {
         var parent = Obj(name);
+        var mat = Asset<Material>(material);
         for (int i = 0; i < columns * rows; i++)
         {
             var spot = Add<Collider>(name + " " + i, parent.transform);
             spot.radius = 0.25f;
             spot.transform.localPosition = new Vector3(-0.25f * (columns - 1) + 0.5f * (i % columns), top - 0.5f * (i / columns), -0.5f);
-            spot.gameObject.AddComponent<MeshRenderer>().enabled = false;
+            var renderer = spot.gameObject.AddComponent<MeshRenderer>();
+            renderer.material = mat;
+            renderer.enabled = false;
         }
         return parent;
     }
@@ -123,7 +127,7 @@ public static partial class Scenes
         var manager = Gameplay(Tool.SHOWER, Tool.SHAVING_LOTION, Tool.TOWEL, Tool.PERFUME);
         var wash = Add<ToolController>("ToolController");
         wash.uiTools = new[] { Tool.SHOWER, Tool.SHAVING_LOTION, Tool.TOWEL, Tool.PERFUME }.Select(t => toolButtons[t].gameObject).ToList();
-        wash.allbeardparent = Spots("WaterDrops", 4, 3, -0.5f);
+        wash.allbeardparent = Spots("WaterDrops", 4, 3, -0.5f, "Water Drop");
         wash.taskAnimator = wash.gameObject.AddComponent<Animator>();
         wash.smallBeardMat = smallBeard;
         wash.mediumBeardMat = Asset<Material>("Beard " + BeardStyle);
@@ -134,7 +138,7 @@ public static partial class Scenes
         Gameplay(comb, Tool.SCISSOR);
         var hair = Add<HairToolController>("HairToolController");
         hair.uiTools = new List<GameObject> { toolButtons[comb].gameObject, toolButtons[Tool.SCISSOR].gameObject };
-        hair.allShortHairParent = Spots("ShortHairs", 5, 3, 2);
+        hair.allShortHairParent = Spots("ShortHairs", 5, 3, 2, "Short Hair");
         hair.taskAnimator = hair.gameObject.AddComponent<Animator>();
         var load = Add<LoadHair>("LoadHair");
         load.pathForOtherTask = "HairStyles/Hair_1";
@@ -197,8 +201,10 @@ public static partial class Scenes
         Add<PoolManager>("PoolManager");
 
         var face = Add<Face>("Face");
-        face.gameObject.AddComponent<MeshRenderer>();
+        var faceMat = (Material)Resources.assets["Material/Face 1"];
+        face.gameObject.AddComponent<MeshRenderer>().material = faceMat;
         face.eyeRederer = Add<SkinnedMeshRenderer>("Eyes", face.transform);
+        face.eyeRederer.material = faceMat;
         face.eyeRederer.gameObject.AddComponent<EyeAnimation>();
         var faceCollider = face.gameObject.AddComponent<Collider>();
         faceCollider.radius = 2.5f;
