@@ -228,8 +228,9 @@ public class GameplayTests : Gameplay
         Play(5);
         Assert.False(Shown("NewsPaperMan"));
         Do("tap Pause", "tap Menu");
+        PlayerPrefs.SetInt(Utility.NEXT_FACE, 3);
         Play(1);
-        Assert.Null(Find("Face").GetComponent<Renderer>().material);
+        Assert.Equal("Face 1", Find("Face").GetComponent<Renderer>().material.name);
     }
 
     [Fact]
