@@ -124,9 +124,10 @@ public static partial class Scenes
 
     static void Wash()
     {
-        var manager = Gameplay(Tool.SHOWER, Tool.SHAVING_LOTION, Tool.TOWEL, Tool.PERFUME);
+        var tools = new[] { Tool.SHOWER, Tool.SHAVING_LOTION, Tool.TOWEL, Tool.PERFUME };
+        Gameplay(tools);
         var wash = Add<ToolController>("ToolController");
-        wash.uiTools = new[] { Tool.SHOWER, Tool.SHAVING_LOTION, Tool.TOWEL, Tool.PERFUME }.Select(t => toolButtons[t].gameObject).ToList();
+        wash.uiTools = tools.Select(t => toolButtons[t].gameObject).ToList();
         wash.allbeardparent = Spots("WaterDrops", 4, 3, -0.5f, "Water Drop");
         wash.taskAnimator = wash.gameObject.AddComponent<Animator>();
         wash.smallBeardMat = smallBeard;
@@ -201,7 +202,7 @@ public static partial class Scenes
         Add<PoolManager>("PoolManager");
 
         var face = Add<Face>("Face");
-        var faceMat = (Material)Resources.assets["Material/Face 1"];
+        var faceMat = Resources.Load<Material>("Material/Face 1");
         face.gameObject.AddComponent<MeshRenderer>().material = faceMat;
         face.eyeRederer = Add<SkinnedMeshRenderer>("Eyes", face.transform);
         face.eyeRederer.material = faceMat;
