@@ -22,11 +22,12 @@ public class AdMob : MonoBehaviour
 
     void Awake()
     {
-        // Only the first instance survives scene loads; later copies are destroyed, but the rest
-        // of Awake still runs for them this frame.
+        // Only the first instance survives scene loads; later copies are destroyed and request
+        // no ads.
         if (instance != null && instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         else
         {
@@ -42,6 +43,8 @@ public class AdMob : MonoBehaviour
         RequestBanner();
         // The rewarded video object is a shared singleton, taken before the load request.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
+        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
 
         RequestInterstitial();
         RequestRewardedVideo();
@@ -106,8 +109,7 @@ public class AdMob : MonoBehaviour
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.OnAdLoaded += HandleAdLoaded;
         bannerView.OnAdFailedToLoad += HandleAdFailedToLoad;
-        // OnAdLoaded gets a second handler here, so the opened message logs on load.
-        bannerView.OnAdLoaded += HandleAdOpened;
+        bannerView.OnAdOpening += HandleAdOpened;
         bannerView.OnAdClosed += HandleAdClosed;
         bannerView.OnAdLeavingApplication += HandleAdLeftApplication;
         bannerView.LoadAd(request);
@@ -158,6 +160,7 @@ public class AdMob : MonoBehaviour
         interstitial.OnAdLoaded += HandleInterstitialLoaded;
         interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
         interstitial.OnAdOpening += HandleInterstitialOpened;
+        interstitial.OnAdClosed += HandleInterstitialClosing;
         interstitial.OnAdClosed += HandleInterstitialClosed;
         interstitial.OnAdLeavingApplication += HandleInterstitialLeftApplication;
         interstitial.LoadAd(request);
@@ -212,6 +215,22 @@ public class AdMob : MonoBehaviour
     {
         AdRequest request = new AdRequest.Builder().Build();
         rewardBasedVideo.LoadAd(request, rewardedVideoAdId);
+    }
+
+    public void HandleRewardBasedVideoRewarded(object sender, Reward args)
+    {
+        Debug.Log("HandleRewardBasedVideoRewarded event received");
+        if (OnUnityAdFinished != null)
+        {
+            OnUnityAdFinished("WatchVideo");
+        }
+    }
+
+    public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
+    {
+        Debug.Log("HandleRewardBasedVideoClosed event received");
+        // A shown video can't be shown again, so a fresh one is requested.
+        RequestRewardedVideo();
     }
 
     public void ShowBannerAd()

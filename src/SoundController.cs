@@ -107,7 +107,7 @@ public class SoundController : MonoBehaviour
             audioSourceForSounds.clip = SoundClip[3];
             audioSourceForSounds.Play();
         }
-        else
+        else if (value == false)
         {
             audioSourceForSounds.Stop();
         }

@@ -20,6 +20,7 @@ public class Trimmer :Tools {
 		GameManager.instance.OnSelectTool -= Shaving;
 		GameManager.instance.OnDeselectTool -= OnDeselect;
 		GameManager.instance.OnTapTool -= PlaySound;
+		GameManager.instance.OnDeselectTool -= StopSound;
 	}
 
 

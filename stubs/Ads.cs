@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads and Unity Ads plug-ins (not their code). No ad network here:
-// every ad loads at once, a shown interstitial opens and closes, a rewarded video finishes.
+// every ad loads at once, a shown interstitial opens and closes, a rewarded video pays and closes.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -11,11 +11,12 @@ namespace GoogleMobileAds.Api
         public class Builder { public AdRequest Build() => new AdRequest(); }
     }
     public class AdFailedToLoadEventArgs : EventArgs { public string Message; }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
         bool shown;
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
         public void LoadAd(AdRequest request) => OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -44,10 +45,17 @@ namespace GoogleMobileAds.Api
     public class RewardBasedVideoAd
     {
         bool loaded;
-        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance = new RewardBasedVideoAd();
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
         public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
         public bool IsLoaded() => loaded;
-        public void Show() => loaded = false;
+        public void Show()
+        {
+            loaded = false;
+            OnAdRewarded?.Invoke(this, new Reward());
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
     }
 }
 

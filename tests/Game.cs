@@ -17,6 +17,7 @@ public abstract class Game : IDisposable
         Console.SetOut(output);
         PlayerPrefs.DeleteAll();
         UnityEngine.Purchasing.UnityPurchasing.paysForTest = false;
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
         foreach (var name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
             typeof(UnityInApp).GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         Player.Start();

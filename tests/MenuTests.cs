@@ -137,6 +137,8 @@ public class MenuTests : Game
     [Fact]
     public void TaskCompleteCountsUpPaysAndGoesOn()
     {
+        int closed = 0;
+        AdMob.instance.OnCloseIntestitial += () => closed++;
         var output = Finish(1, 0, Utility.COMPLETE, 1, 30);
         Assert.Equal("Task Completed", TextOf("Status"));
         Assert.Equal("100 %", TextOf("Accuracy"));
@@ -144,6 +146,7 @@ public class MenuTests : Game
         Assert.Equal("10", TextOf("CoinAmount"));
         Assert.Equal(10, PlayerPrefs.GetInt(Utility.COIN));
         Assert.Contains("HandleInterstitialClosed", output);
+        Assert.Equal(1, closed);
         Assert.Equal(1, Time.timeScale);
         Do("tap Next");
         Assert.Equal(Utility.LEVEL_SELECTION, Scene);
@@ -222,6 +225,9 @@ public class MenuTests : Game
         Assert.Equal("500", TextOf("Coins"));
         Do("tap WatchVideo");
         Assert.Equal(550, PlayerPrefs.GetInt(Utility.COIN));
+        AdMob.instance.ShowRewardBasedVideo();
+        AdMob.instance.ShowRewardBasedVideo();
+        Assert.Equal(650, PlayerPrefs.GetInt(Utility.COIN));
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform", Do("tap Restore"));
         Do("tap Right", "wait 1");
         Assert.False(ButtonOf("Right").interactable);
