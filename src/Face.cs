@@ -10,16 +10,16 @@ public class Face : MonoBehaviour
         // Level 1 always keeps the face material set on the object.
         if (LevelController.instance.currentLevelObjective.levelNumber != 1)
         {
-            CahngeMaterial();
+            ChangeMaterial();
         }
     }
 
-    void CahngeMaterial()
+    void ChangeMaterial()
     {
         // Uses the stored face number, then stores a different one for the next customer.
         Material material = Resources.Load("Material/Face " + PlayerPrefs.GetInt(Utility.NEXT_FACE, 1)) as Material;
-        int x = ProduceRandomNumber();
-        PlayerPrefs.SetInt(Utility.NEXT_FACE, x);
+        int nextFace = ProduceRandomNumber();
+        PlayerPrefs.SetInt(Utility.NEXT_FACE, nextFace);
         GetComponent<Renderer>().material = material;
         eyeRederer.material = material;
     }

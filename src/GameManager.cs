@@ -251,8 +251,8 @@ public class GameManager : MonoBehaviour
         var detailsList = new List<BeardDetails>();
         for (int i = 0; i < all_Data.Length - 1; i++)
         {
-            var taskTypeIndex = System.Text.RegularExpressions.Regex.Split(all_Data[i], "-");
-            detailsList.Add(new BeardDetails(taskTypeIndex[0], taskTypeIndex[1]));
+            var nameAndType = System.Text.RegularExpressions.Regex.Split(all_Data[i], "-");
+            detailsList.Add(new BeardDetails(nameAndType[0], nameAndType[1]));
         }
         return detailsList;
     }
@@ -288,9 +288,9 @@ public class GameManager : MonoBehaviour
         // All other task types compare the target beard list with what is left on the face.
         List<BeardDetails> common = Utility.FindCommon(taskBeard, currentBeard);
         /// this one is wrong beard
-        List<BeardDetails> differ1 = Utility.Difference(currentBeard, common);
+        List<BeardDetails> wrongBeard = Utility.Difference(currentBeard, common);
         /// this one is remeaning task beard in which player missing
-        List<BeardDetails> rem = Utility.Difference(taskBeard, currentBeard);
+        List<BeardDetails> missedBeard = Utility.Difference(taskBeard, currentBeard);
 
         List<BeardDetails> allCommon = Utility.FindCommon(allBeard, currentBeard);
 
@@ -304,11 +304,11 @@ public class GameManager : MonoBehaviour
             // The score is 0 when no target piece was handled, or when more than half (integer
             // division) but not all are left. For example, with 5 targets, 3 or 4 remaining gives
             // 0.
-            if (taskBeard.Count != 0 && rem.Count == taskBeard.Count)
+            if (taskBeard.Count != 0 && missedBeard.Count == taskBeard.Count)
             {
                 totalWorkDone = 0;
             }
-            else if (rem.Count > (taskBeard.Count) / 2 && rem.Count < (taskBeard.Count))
+            else if (missedBeard.Count > taskBeard.Count / 2 && missedBeard.Count < taskBeard.Count)
             {
                 totalWorkDone = 0;
             }
@@ -316,7 +316,7 @@ public class GameManager : MonoBehaviour
             {
                 // For example, 20 pieces, 2 wrong and 3 missed gives (20-2-3)/20 = 0.75, which
                 // just passes.
-                totalWorkDone = ((allBeard.Count - (differ1.Count) - (rem.Count))) * 1f / allBeard.Count * 1f;
+                totalWorkDone = (allBeard.Count - wrongBeard.Count - missedBeard.Count) * 1f / allBeard.Count;
             }
         }
          // 0.75 is the pass mark for the beard-list tasks.

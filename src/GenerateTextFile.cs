@@ -30,9 +30,9 @@ public class GenerateTextFile : MonoBehaviour
         }
         else
         {
-            StreamWriter readStream = File.CreateText(basePath + fileName);
-            readStream.Write(data);
-            readStream.Close();
+            StreamWriter writer = File.CreateText(basePath + fileName);
+            writer.Write(data);
+            writer.Close();
             Debug.Log(fileName + " File write complete");
         }
     }

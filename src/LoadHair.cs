@@ -17,21 +17,21 @@ public class LoadHair : MonoBehaviour
 
     void SelectHairTypes()
     {
-        GameObject gameObject = null;
+        GameObject beard = null;
         // Levels 7, 19, 20 and 23 load the pathForTask2 prefab; every other level loads
         // pathForOtherTask.
         if (LevelController.instance.currentLevelObjective.levelNumber == 7 || LevelController.instance.currentLevelObjective.levelNumber == 19 
             || LevelController.instance.currentLevelObjective.levelNumber == 20 || LevelController.instance.currentLevelObjective.levelNumber == 23)
         {
-            gameObject= Instantiate(Resources.Load(pathForTask2)) as GameObject;
+            beard = Instantiate(Resources.Load(pathForTask2)) as GameObject;
         }
 
         else
         {
-             gameObject= Instantiate(Resources.Load(pathForOtherTask)) as GameObject;
+             beard = Instantiate(Resources.Load(pathForOtherTask)) as GameObject;
 
         }
         // The newly spawned prefab becomes the beard parent for this level.
-        GameManager.instance.beardParent = gameObject.transform;
+        GameManager.instance.beardParent = beard.transform;
     }
 }

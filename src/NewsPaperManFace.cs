@@ -11,14 +11,14 @@ public class NewsPaperManFace : MonoBehaviour
         Secondpersonshown();
         if (LevelController.instance.currentLevelObjective.levelNumber != 1)
         {
-            CahngeMaterial();
+            ChangeMaterial();
         }
     }
 
     /// <summary>
     /// Reads the stored face number without changing it.
     /// </summary>
-    void CahngeMaterial()
+    void ChangeMaterial()
     {
         Material material = Resources.Load("Material/Face " + PlayerPrefs.GetInt(Utility.NEXT_FACE, 1)) as Material;
 

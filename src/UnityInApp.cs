@@ -169,19 +169,19 @@ public class UnityInApp : MonoBehaviour, IStoreListener
 
     void OnCompleteInitialisation(Product[] allProducts)
     {
-        foreach (Product produt in allProducts)
+        foreach (Product product in allProducts)
         {
-            Debug.Log("ID : " + produt.definition.id  + " price " + produt.metadata.localizedPriceString);
-            switch (produt.definition.id)
+            Debug.Log("ID : " + product.definition.id  + " price " + product.metadata.localizedPriceString);
+            switch (product.definition.id)
             {
                 case Utility.COIN_PACK_1:
-                    PlayerPrefs.SetString(Utility.PACK_1_CURRENCY, produt.metadata.localizedPriceString);
+                    PlayerPrefs.SetString(Utility.PACK_1_CURRENCY, product.metadata.localizedPriceString);
                     break;
                 case Utility.COIN_PACK_2:
-                    PlayerPrefs.SetString(Utility.PACK_2_CURRENCY, produt.metadata.localizedPriceString);
+                    PlayerPrefs.SetString(Utility.PACK_2_CURRENCY, product.metadata.localizedPriceString);
                     break;
                 case Utility.COIN_PACK_3:
-                    PlayerPrefs.SetString(Utility.PACK_3_CURRENCY, produt.metadata.localizedPriceString);
+                    PlayerPrefs.SetString(Utility.PACK_3_CURRENCY, product.metadata.localizedPriceString);
                     break;
                 default:
                     Debug.Log("Product not found");
