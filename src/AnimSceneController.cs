@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class AnimSceneController : MonoBehaviour
 {
-	public AnimSceneController()
-	{
-	}
-
 	public void LoadLevelTask ()
 	{
 		// Goes on to the level task scene, presumably once the animation ends.

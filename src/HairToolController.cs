@@ -104,8 +104,8 @@ public class HairToolController : MonoBehaviour
         // 0.75.
         if (ActiveToolIndex == 0)
         {
-            return ((1f * counter) / (1f * shortHairChildCount))/2f;
+            return counter * 1f / shortHairChildCount / 2f;
         }
-        return 0.5f + ((1f * counter) / (1f * shortHairChildCount))/2f;
+        return 0.5f + counter * 1f / shortHairChildCount / 2f;
     }
 }

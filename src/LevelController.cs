@@ -56,7 +56,7 @@ public class LevelController : MonoBehaviour
             DontDestroyOnLoad(gameObject);
             Application.targetFrameRate = 60;
             // Level 1 is always unlocked.
-            PlayerPrefs.SetInt(Utility.LEVEL_NUMBER + "" + 1, 1);
+            PlayerPrefs.SetInt(Utility.LEVEL_NUMBER + 1, 1);
         }
     }
     #endregion
@@ -87,7 +87,7 @@ public class LevelController : MonoBehaviour
         // only if the new value is higher.
         if (currentLevelObjective.allTask.Count == taskCounter + 1)
         {
-            PlayerPrefs.SetInt(Utility.LEVEL_NUMBER + "" + (instance.currentLevelObjective.levelNumber + 1), 1);
+            PlayerPrefs.SetInt(Utility.LEVEL_NUMBER + (instance.currentLevelObjective.levelNumber + 1), 1);
             if (instance.currentLevelObjective.levelNumber + 1 > PlayerPrefs.GetInt(Utility.LAST_UNLOCKED_LEVEL))
             {
                 PlayerPrefs.SetInt(Utility.LAST_UNLOCKED_LEVEL, instance.currentLevelObjective.levelNumber + 1);
@@ -123,11 +123,10 @@ public class LevelController : MonoBehaviour
         currentLevelObjective.allTask[taskCounter].status = status;
     }
     
-    public static LevelObjective DeepCopy<LevelObjective>(LevelObjective item)
+    public static T DeepCopy<T>(T item)
     {
         string json = JsonUtility.ToJson(item);
-        LevelObjective result = JsonUtility.FromJson<LevelObjective>(json);
-        return result;
+        return JsonUtility.FromJson<T>(json);
     }
     #endregion
 }

@@ -87,7 +87,7 @@ public class PoolManager : MonoBehaviour
         if (!parent)
             parent = transform.Find(prefab.name + "Pool").gameObject;
 
-        var go = Instantiate(prefab, parent.transform) as GameObject;
+        var go = Instantiate(prefab, parent.transform);
         PooledObject po = go.AddComponent<PooledObject>();
         po.poolParent = parent;
         po.poolKey = poolKey;

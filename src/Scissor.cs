@@ -35,9 +35,8 @@ public class Scissor :Tools {
 		if (other.gameObject.tag != Tags.player && other.gameObject.tag != Tags.devider && canDetectCollision) 
 		{
 
-			GameObject go = null;
 			// Every hit uses the large fall effect, whatever the beard type.
-			go = PoolManager.instance.GetObjectFromPool(GameManager.instance.beardFallEffect,10);
+			GameObject go = PoolManager.instance.GetObjectFromPool(GameManager.instance.beardFallEffect,10);
 			go.transform.position = other.transform.position;
 			go.transform.rotation = Camera.main.transform.parent.rotation;
 			// The piece is reported before it is hidden.

@@ -39,8 +39,7 @@ public class ScissorForBeardCut :Tools {
 				other.gameObject.GetComponent<Beard> ().type = BeardType.Small;
 				// The swapped material shows the shorter beard.
 				other.gameObject.GetComponent<MeshRenderer> ().material = mat;
-				GameObject go = null;
-				go = PoolManager.instance.GetObjectFromPool(GameManager.instance.beardFallEffect,10);
+				GameObject go = PoolManager.instance.GetObjectFromPool(GameManager.instance.beardFallEffect,10);
 				go.transform.position = other.transform.position;
 				go.transform.rotation = Camera.main.transform.parent.rotation;
 				string name = other.gameObject.name;

@@ -65,8 +65,8 @@ public class TaskComplete : MonoBehaviour {
 
 		// Width is fixed at 852 and height follows the screen aspect. For example, 1920×1080 gives
 		// 852 × 1080 / 1920 = 479.25.
-		screenShotImage.GetComponent<RectTransform>().sizeDelta = new Vector2(850+2, 
-			(Screen.height * 1.0f) / (Screen.width * 1.0f) * (850+2));
+		screenShotImage.GetComponent<RectTransform>().sizeDelta = new Vector2(852, 
+			Screen.height * 1.0f / Screen.width * 852);
 		screenShotImage.sprite = SceneManagement.instance.screenShotImage;
 
 		TotalCoin = PlayerPrefs.GetInt (Utility.COIN, 0);

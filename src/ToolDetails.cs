@@ -51,7 +51,7 @@ public class ToolDetails : MonoBehaviour
         // saved flag.
         if (toolName == this.toolName.ToString())
         {
-            isUnlocked = Convert.ToBoolean(PlayerPrefs.GetInt(toolName.ToString(), 0));
+            isUnlocked = Convert.ToBoolean(PlayerPrefs.GetInt(toolName, 0));
             if (lockObj != null)
             {
                 lockObj.SetActive(!isUnlocked);

@@ -36,8 +36,7 @@ public class Trimmer :Tools {
 				other.gameObject.GetComponent<Beard> ().type = BeardType.Small;
 				// The swapped material shows the trimmed beard.
 				other.gameObject.GetComponent<MeshRenderer> ().material = mat;
-				GameObject go = null;
-				go = PoolManager.instance.GetObjectFromPool(GameManager.instance.beardFallEffect,10);
+				GameObject go = PoolManager.instance.GetObjectFromPool(GameManager.instance.beardFallEffect,10);
 				go.transform.position = other.transform.position;
 				go.transform.rotation = Camera.main.transform.parent.rotation;
 				string name = other.gameObject.name;

@@ -91,10 +91,9 @@ public static class Utility
     /// </summary>
     public static List<BeardDetails> Difference(List<BeardDetails> list1, List<BeardDetails> list2)
     {
-        List<BeardDetails> final = new List<BeardDetails>();
         List<BeardDetails> common = FindCommon(list1, list2);
 
-        final = list1.ToList();
+        List<BeardDetails> final = list1.ToList();
        
         // Contains compares with BeardDetails' equality, which for a class is reference equality
         // unless it overrides Equals.
